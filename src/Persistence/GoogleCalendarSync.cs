@@ -1,0 +1,1 @@
+namespace AlarmApp.Persistence { public enum Stage { First, Second, Third, Fourth, Fifth } }
