@@ -22,11 +22,11 @@ namespace AlarmApp.Core
         public bool IsEnabled { get; set; }
         
         /// <summary>
-        /// Saved as the stage name rather than its number, so reordering Stage does not change what
+        /// Saved as the stage name rather than its number, so reordering PomodoroState does not change what
         /// stored files mean.
         /// </summary>
-        [JsonConverter(typeof(JsonStringEnumConverter<Stage>))]
-        public Stage CurrentState { get; set; }
+        [JsonConverter(typeof(JsonStringEnumConverter<PomodoroState>))]
+        public PomodoroState CurrentState { get; set; }
         
         public int CycleCount { get; set; }
         public DateTime TargetTime { get; set; }

@@ -132,6 +132,14 @@ namespace AlarmApp.Core
 
         private static void Log(string message)
         {
+            try
+            {
+                // A log that cannot be written is skipped, so logging never breaks the caller.
+                File.AppendAllText(LogFilePath, message + Environment.NewLine);
+            }
+            catch
+            {
+            }
         }
 
         public static void DeleteLog()

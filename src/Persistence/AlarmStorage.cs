@@ -50,7 +50,7 @@ namespace AlarmApp.Persistence
                         return new List<Alarm>();
                     }
 
-                    var list = JsonSerializer.Deserialize<List<Alarm>>(json, AlarmJsonContext.Default.AlarmListTypeInfo);
+                    var list = JsonSerializer.Deserialize<List<Alarm>>(json, AlarmJsonContext.Default.ListAlarm);
                     if (list == null)
                     {
                         DebugLog($"[AlarmStore] Deserialization returned null, returning empty list");
@@ -90,7 +90,7 @@ namespace AlarmApp.Persistence
             {
                 try
                 {
-                    var json = JsonSerializer.Serialize(alarms, AlarmJsonContext.Default.AlarmListTypeInfo);
+                    var json = JsonSerializer.Serialize(alarms, AlarmJsonContext.Default.ListAlarm);
                     DebugLog($"[AlarmStore] Saving {alarms.Count} alarms to storage... JSON content to be saved: {json}");
                     
                     // Use explicit write mode to ensure we overwrite properly
@@ -157,6 +157,12 @@ namespace AlarmApp.Persistence
 
         private static void DebugLog(string message)
         {
+            // Appends to the file DeleteAlarms removes; a failed write is swallowed.
+            try
+            {
+                File.AppendAllText(LockPath, message + Environment.NewLine);
+            }
+            catch {}
         }
 
         /// <summary>

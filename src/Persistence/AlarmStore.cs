@@ -57,7 +57,7 @@ namespace AlarmApp.Persistence
                     }
                     else
                     {
-                        var typeInfo = AlarmJsonContext.Default().RepeatAlarmListTypeInfo();
+                        var typeInfo = AlarmJsonContext.Default.ListRepeatAlarm;
                         // A JSON body of literal null deserializes to null, so fall back to an
                         // empty list rather than storing null.
                         SetAlarms(JsonSerializer.Deserialize<List<RepeatAlarm>>(json, typeInfo) ?? new List<RepeatAlarm>());
@@ -91,7 +91,7 @@ namespace AlarmApp.Persistence
             {
                 try
                 {
-                    string json = JsonSerializer.Serialize(GetAlarms(), AlarmJsonContext.Default().RepeatAlarmListTypeInfo());
+                    string json = JsonSerializer.Serialize(GetAlarms(), AlarmJsonContext.Default.ListRepeatAlarm);
                     // FileMode.Create truncates any existing file, and FileShare.None keeps
                     // readers out until the new content is complete. A failure after five attempts
                     // is only logged, and the in-memory list is kept.

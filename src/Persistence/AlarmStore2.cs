@@ -42,7 +42,7 @@ namespace AlarmApp.Persistence
                         this.SetAlarms(new List<AlarmApp.Core.Alarm>());
                         break;
                     }
-                    this.SetAlarms(JsonSerializer.Deserialize<List<AlarmApp.Core.Alarm>>(json, AlarmJsonContext.Default.AlarmListTypeInfo) ?? new List<AlarmApp.Core.Alarm>());
+                    this.SetAlarms(JsonSerializer.Deserialize<List<AlarmApp.Core.Alarm>>(json, AlarmJsonContext.Default.ListAlarm) ?? new List<AlarmApp.Core.Alarm>());
                 }
                 catch (IOException)
                 {
@@ -70,7 +70,7 @@ namespace AlarmApp.Persistence
             {
                 try
                 {
-                    string json = JsonSerializer.Serialize(GetAlarms(), AlarmJsonContext.Default.AlarmListTypeInfo);
+                    string json = JsonSerializer.Serialize(GetAlarms(), AlarmJsonContext.Default.ListAlarm);
                     // Create truncates the file, and FileShare.None keeps readers out until the
                     // write finishes.
                     using (var stream = new FileStream(GetFilePath(), FileMode.Create, FileAccess.Write, FileShare.None))

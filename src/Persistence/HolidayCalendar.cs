@@ -93,7 +93,7 @@ namespace AlarmApp.Persistence
 
             try
             {
-                var dict = JsonSerializer.Deserialize(jsonTxt, AlarmJsonContext.Default.DictionaryTypeInfo);
+                var dict = JsonSerializer.Deserialize(jsonTxt, AlarmJsonContext.Default.DictionaryStringString);
 
                 if (dict == null) return;
 

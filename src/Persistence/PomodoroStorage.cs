@@ -37,7 +37,7 @@ namespace AlarmApp.Persistence
                     {
                         json = sr.ReadToEnd();
                     }
-                    return JsonSerializer.Deserialize(json, AlarmJsonContext.Default.PomodoroStatusTypeInfo) ?? new PomodoroStatus();
+                    return JsonSerializer.Deserialize(json, AlarmJsonContext.Default.PomodoroStatus) ?? new PomodoroStatus();
                 }
                 catch (IOException)
                 {
@@ -70,7 +70,7 @@ namespace AlarmApp.Persistence
             {
                 try
                 {
-                    string json = JsonSerializer.Serialize(status, AlarmJsonContext.Default.PomodoroStatusTypeInfo);
+                    string json = JsonSerializer.Serialize(status, AlarmJsonContext.Default.PomodoroStatus);
                     
                     // 書き込みロックをよりしっかり掛ける
                     using (var fs = new FileStream(GetStatusFilePath(), FileMode.Create, FileAccess.Write, FileShare.None))
@@ -108,24 +108,24 @@ namespace AlarmApp.Persistence
             var now = DateTime.Now;
             switch (status.CurrentState)
             {
-                case Stage.Focus:
+                case PomodoroState.Focus:
                     // The count is raised when a focus stage starts, so with the default 4 the
                     // long break follows the fourth focus and resets the count to 0.
                     if (status.CycleCount >= status.Settings.CyclesUntilLongBreak)
                     {
-                        status.CurrentState = Stage.LongBreak;
+                        status.CurrentState = PomodoroState.LongBreak;
                         status.TargetTime = now.AddMinutes(status.Settings.LongBreakMinutes);
                         status.CycleCount = 0;
                     }
                     else
                     {
-                        status.CurrentState = Stage.ShortBreak;
+                        status.CurrentState = PomodoroState.ShortBreak;
                         status.TargetTime = now.AddMinutes(status.Settings.ShortBreakMinutes);
                     }
                     break;
                 // Any stage other than Focus, including both breaks, starts a new focus stage.
                 default:
-                    status.CurrentState = Stage.Focus;
+                    status.CurrentState = PomodoroState.Focus;
                     status.CycleCount++;
                     status.TargetTime = now.AddMinutes(status.Settings.FocusMinutes);
                     break;

@@ -46,7 +46,7 @@ namespace AlarmApp.Persistence
 
                     if (!string.IsNullOrWhiteSpace(json))
                     {
-                        var typeInfo = AlarmJsonContext.Default().SettingsTypeInfo();
+                        var typeInfo = AlarmJsonContext.Default.Settings;
                         SetSettings(JsonSerializer.Deserialize<Settings>(json, typeInfo) ?? new Settings());
                     }
                     else
@@ -80,7 +80,7 @@ namespace AlarmApp.Persistence
             {
                 try
                 {
-                    string json = JsonSerializer.Serialize(GetSettings(), AlarmJsonContext.Default().SettingsTypeInfo());
+                    string json = JsonSerializer.Serialize(GetSettings(), AlarmJsonContext.Default.Settings);
                     using (var fs = new FileStream(path, FileMode.Create, FileAccess.Write, FileShare.None))
                     using (var sw = new StreamWriter(fs))
                     {
