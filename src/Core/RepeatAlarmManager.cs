@@ -179,13 +179,16 @@ public class RepeatAlarmManager
             case "毎年特定の日":
                 if (DateTime.TryParse(repeat.Detail, null, DateTimeStyles.RoundtripKind, out var date))
                 {
-                    var target = new DateTime(now.Year, date.Month, date.Day).Add(repeat.Time);
-                    if (target <= now)
+                    // Years without the date (29 February in a common year) are skipped.
+                    for (var year = now.Year; ; year++)
                     {
-                        target = target.AddYears(1);
+                        if (date.Day > DateTime.DaysInMonth(year, date.Month)) continue;
+                        var target = new DateTime(year, date.Month, date.Day).Add(repeat.Time);
+                        if (target > now)
+                        {
+                            return target;
+                        }
                     }
-
-                    return target;
                 }
 
                 break;

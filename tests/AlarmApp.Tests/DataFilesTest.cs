@@ -17,9 +17,9 @@ public abstract class DataFilesTest : IDisposable
     protected static string PathOf(string name) => Path.Combine(BaseDir, name);
 
     /// <summary>
-    /// The one file written since the test began, whatever name the class under test gave it.
+    /// The files written since the test began, whatever names the classes under test gave them.
     /// </summary>
-    protected string WrittenFile() => Directory.GetFiles(BaseDir).Except(_before).Single();
+    protected IEnumerable<string> WrittenFiles() => Directory.GetFiles(BaseDir).Except(_before);
 
     protected static void LoadHolidays(string json)
     {
@@ -32,7 +32,7 @@ public abstract class DataFilesTest : IDisposable
     public virtual void Dispose()
     {
         LoadHolidays("{}");
-        foreach (var file in Directory.GetFiles(BaseDir).Except(_before)) File.Delete(file);
+        foreach (var file in WrittenFiles()) File.Delete(file);
         SettingsManager.LoadSettings();
         SettingsStore.LoadSettings();
     }
