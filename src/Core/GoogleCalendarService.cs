@@ -52,6 +52,7 @@ namespace AlarmApp.Core
                     {
                         HttpClientInitializer = credential,
                         ApplicationName = ApplicationName,
+                        BaseUri = SettingsManager.Current.GoogleApiBaseUri,
                     });
                 }
                 return _service != null;
@@ -123,6 +124,7 @@ namespace AlarmApp.Core
                 {
                     HttpClientInitializer = _service.HttpClientInitializer,
                     ApplicationName = ApplicationName,
+                    BaseUri = SettingsManager.Current.GoogleApiBaseUri,
                 });
                 var userInfo = await oauth2Service.Userinfo.Get().ExecuteAsync();
                 return userInfo.Email;

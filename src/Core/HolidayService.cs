@@ -23,7 +23,7 @@ namespace AlarmApp.Core
             {
                 using (var client = new HttpClient())
                 {
-                    var json = await client.GetStringAsync(HolidayApiUrl);
+                    var json = await client.GetStringAsync(SettingsManager.Current.HolidayApiUrl ?? HolidayApiUrl);
                     // The cache is overwritten before parsing, so a malformed response replaces a
                     // good cache.
                     File.WriteAllText(HolidayCacheFile, json);

@@ -20,6 +20,15 @@ namespace AlarmApp.Core
         [JsonIgnore(Condition = JsonIgnoreCondition.WhenWritingNull)]
         public string? GoogleSyncToken { get; set; }
 
+        /// <summary>
+        /// Null means Google's own endpoints and the holiday URL the code names.
+        /// </summary>
+        [JsonIgnore(Condition = JsonIgnoreCondition.WhenWritingNull)]
+        public string? GoogleApiBaseUri { get; set; }
+
+        [JsonIgnore(Condition = JsonIgnoreCondition.WhenWritingNull)]
+        public string? HolidayApiUrl { get; set; }
+
         public string DefaultAlarmSoundPath { get; set; } = string.Empty;
 
         public int SnoozeMinutes { get; set; } = 5;

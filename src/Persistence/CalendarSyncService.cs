@@ -46,7 +46,8 @@ namespace AlarmApp.Persistence
                 _calendarService = new CalendarService(new BaseClientService.Initializer
                 {
                     HttpClientInitializer = credential,
-                    ApplicationName = ApplicationName
+                    ApplicationName = ApplicationName,
+                    BaseUri = SettingsStore.GetSettings().GoogleApiBaseUri
                 });
                 return _calendarService != null;
             }
@@ -102,7 +103,8 @@ namespace AlarmApp.Persistence
                 var userInfo = await new Oauth2Service(new BaseClientService.Initializer
                 {
                     HttpClientInitializer = ((BaseClientService)_calendarService).HttpClientInitializer,
-                    ApplicationName = ApplicationName
+                    ApplicationName = ApplicationName,
+                    BaseUri = SettingsStore.GetSettings().GoogleApiBaseUri
                 }).Userinfo.Get().ExecuteAsync();
 
                 return userInfo.Email;

@@ -28,7 +28,7 @@ namespace AlarmApp.Persistence
             try
             {
                 using var httpClient = new System.Net.Http.HttpClient();
-                string txt = await httpClient.GetStringAsync(HolidayApiUrl);
+                string txt = await httpClient.GetStringAsync(SettingsStore.GetSettings().HolidayApiUrl ?? HolidayApiUrl);
                 
                 // The cache file may be held open by another reader or writer, so an IOException
                 // is retried up to 5 times, 100 ms apart, before giving up.
