@@ -51,8 +51,9 @@ namespace AlarmApp.Core
                     return true; // 成功扱い
                 }
 
-                // 必要に応じて認証
-                if (!_googleService.IsAuthenticated() && !await _googleService.AuthenticateAsync())
+                // A stored token alone leaves no live service, so each run signs in, silently from
+                // that token.
+                if (!await _googleService.AuthenticateAsync())
                 {
                     Console.WriteLine("[SYNC FAIL] Authentication failed.");
                     return false;
@@ -141,12 +142,9 @@ namespace AlarmApp.Core
             }
 
             if (alarmsChanged) _alarmManager.SaveAlarms();
-            // A null token from a 410 leaves the stored token in place.
-            if (!string.IsNullOrEmpty(newSyncToken))
-            {
-                SettingsManager.Current.GoogleSyncToken = newSyncToken;
-                SettingsManager.SaveSettings();
-            }
+            // A null token after a 410 replaces the stored one, so the next sync is a full one.
+            SettingsManager.Current.GoogleSyncToken = newSyncToken;
+            SettingsManager.SaveSettings();
         }
     }
 }

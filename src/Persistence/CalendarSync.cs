@@ -62,9 +62,9 @@ namespace AlarmApp.Persistence
                     return true;
                 }
 
-                // Authorization is attempted only when no token is stored; a failed authorization
-                // ends the run before any calendar is read.
-                if (!_calendarService.HasToken() && !await _calendarService.AuthorizeAsync())
+                // Each run authorizes, silently from the stored token; a failed authorization ends
+                // the run before any calendar is read.
+                if (!await _calendarService.AuthorizeAsync())
                 {
                     Console.WriteLine("Could not authenticate with Google. Sync aborted.");
                     return false;
@@ -172,13 +172,9 @@ namespace AlarmApp.Persistence
                 _alarmStore.Save();
             }
 
-            // The token is stored only when the server returned one, so an empty token never
-            // replaces the previous one.
-            if (!string.IsNullOrEmpty(nextToken))
-            {
-                SettingsStore.GetSettings().GoogleSyncToken = nextToken;
-                SettingsStore.SaveSettings();
-            }
+            // A null token after a 410 replaces the stored one, so the next sync is a full one.
+            SettingsStore.GetSettings().GoogleSyncToken = nextToken;
+            SettingsStore.SaveSettings();
         }
 
     }
