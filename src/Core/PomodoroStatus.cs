@@ -22,8 +22,8 @@ namespace AlarmApp.Core
         public bool IsEnabled { get; set; }
         
         /// <summary>
-        /// Saved as the stage name rather than its number, so reordering PomodoroState does not change what
-        /// stored files mean.
+        /// Saved as the stage name rather than its number, so reordering PomodoroState does not
+        /// change what stored files mean.
         /// </summary>
         [JsonConverter(typeof(JsonStringEnumConverter<PomodoroState>))]
         public PomodoroState CurrentState { get; set; }

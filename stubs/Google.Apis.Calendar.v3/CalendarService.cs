@@ -87,7 +87,6 @@ namespace Google.Apis.Calendar.v3
             public enum OrderByEnum
             {
                 [StringValue("startTime")] StartTime,
-                [StringValue("updated")] Updated,
             }
 
             [RequestParameter("timeMin", RequestParameterType.Query)]
