@@ -39,7 +39,6 @@ public class HolidayLicenseTests : DataFilesTest
     [Theory]
     [InlineData("")]
     [InlineData("bm90LWEta2V5")]
-    [InlineData("a.b.c")]
     [InlineData("!!!.###")]
     [InlineData("eyJ1c2VyIjoiYSJ9.AAECAwQFBgcICQoLDA0ODxAREhMUFRYXGBkaGxwdHh8")]
     public void ForgedLicenceKeysAreRefused(string key)

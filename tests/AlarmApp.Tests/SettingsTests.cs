@@ -111,13 +111,13 @@ public class SettingsTests : DataFilesTest
     }
 
     [Fact]
-    public void PomodoroAdvancesThroughFocusAndBreaks()
+    public void PausedPomodoroResumesAndAdvancesThroughFocusAndBreaks()
     {
         var settings = new PomodoroSettings { FocusMinutes = 20, ShortBreakMinutes = 3, LongBreakMinutes = 10, CyclesUntilLongBreak = 2 };
         var advances = new Func<PomodoroStatus, PomodoroStatus>[] { PomodoroManager.AdvanceState, PomodoroStorage.AdvanceState };
         foreach (var advance in advances)
         {
-            var status = new PomodoroStatus { Settings = settings };
+            var status = new PomodoroStatus { Settings = settings, CurrentState = PomodoroState.Paused, IsPaused = true };
             var steps = new List<(PomodoroState, int, int)>();
             for (var i = 0; i < 4; i++)
             {
@@ -130,17 +130,8 @@ public class SettingsTests : DataFilesTest
                 (PomodoroState.Focus, 1, 20), (PomodoroState.ShortBreak, 1, 3),
                 (PomodoroState.Focus, 2, 20), (PomodoroState.LongBreak, 0, 10),
             }, steps);
+            Assert.False(status.IsPaused);
         }
-    }
-
-    [Fact]
-    public void PausedPomodoroResumes()
-    {
-        var core = PomodoroManager.AdvanceState(new PomodoroStatus { CurrentState = PomodoroState.Paused, IsPaused = true });
-        var persistence = PomodoroStorage.AdvanceState(new PomodoroStatus { CurrentState = PomodoroState.Paused, IsPaused = true });
-
-        Assert.Equal((PomodoroState.Focus, false), (core.CurrentState, core.IsPaused));
-        Assert.Equal((PomodoroState.Focus, false), (persistence.CurrentState, persistence.IsPaused));
     }
 
     [Fact]
