@@ -90,7 +90,7 @@ namespace AlarmApp.Core
             // An empty calendar ID skips that calendar without touching the token.
             if (string.IsNullOrEmpty(calendarId)) return;
 
-            var result = await _googleService.SyncEventsAsync(calendarId, SettingsManager.Current.GoogleSyncToken);
+            var result = await _googleService.SyncEventsAsync(calendarId, isRepeat ? SettingsManager.Current.GoogleRepeatSyncToken : SettingsManager.Current.GoogleSyncToken);
             if (result == null) return;
 
             var (events, newSyncToken) = result.Value;
@@ -143,7 +143,8 @@ namespace AlarmApp.Core
 
             if (alarmsChanged) _alarmManager.SaveAlarms();
             // A null token after a 410 replaces the stored one, so the next sync is a full one.
-            SettingsManager.Current.GoogleSyncToken = newSyncToken;
+            if (isRepeat) SettingsManager.Current.GoogleRepeatSyncToken = newSyncToken;
+            else SettingsManager.Current.GoogleSyncToken = newSyncToken;
             SettingsManager.SaveSettings();
         }
     }

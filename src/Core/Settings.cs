@@ -20,6 +20,9 @@ namespace AlarmApp.Core
         [JsonIgnore(Condition = JsonIgnoreCondition.WhenWritingNull)]
         public string? GoogleSyncToken { get; set; }
 
+        [JsonIgnore(Condition = JsonIgnoreCondition.WhenWritingNull)]
+        public string? GoogleRepeatSyncToken { get; set; }
+
         /// <summary>
         /// Null means Google's own endpoints and the holiday URL the code names.
         /// </summary>

@@ -70,8 +70,8 @@ namespace AlarmApp.Persistence
                     return false;
                 }
 
-                // Normal alarms are synced before repeat alarms; both calls read and may overwrite
-                // the same GoogleSyncToken setting.
+                // Normal alarms are synced before repeat alarms; each calendar keeps its own sync
+                // token, GoogleSyncToken and GoogleRepeatSyncToken.
                 await PerformSyncAsync(SettingsStore.GetSettings().NormalAlarmCalendarId, false);
                 await PerformSyncAsync(SettingsStore.GetSettings().RepeatAlarmCalendarId, true);
 
@@ -102,7 +102,7 @@ namespace AlarmApp.Persistence
             // or saved.
             if (string.IsNullOrEmpty(calendarId)) return;
 
-            var result = await _calendarService.GetEventsAsync(calendarId, SettingsStore.GetSettings().GoogleSyncToken);
+            var result = await _calendarService.GetEventsAsync(calendarId, isRepeat ? SettingsStore.GetSettings().GoogleRepeatSyncToken : SettingsStore.GetSettings().GoogleSyncToken);
             if (result == null) return;
 
             var (events, nextToken) = result.Value;
@@ -173,7 +173,8 @@ namespace AlarmApp.Persistence
             }
 
             // A null token after a 410 replaces the stored one, so the next sync is a full one.
-            SettingsStore.GetSettings().GoogleSyncToken = nextToken;
+            if (isRepeat) SettingsStore.GetSettings().GoogleRepeatSyncToken = nextToken;
+            else SettingsStore.GetSettings().GoogleSyncToken = nextToken;
             SettingsStore.SaveSettings();
         }
 

@@ -31,7 +31,8 @@ namespace GoogleStandIn
 
             var gate = new object();
             var events = new Dictionary<string, StoredEvent>();
-            var issuedTokens = new HashSet<string>();
+            // Each sync token belongs to the calendar that issued it, and holds the change count then.
+            var issuedTokens = new Dictionary<string, (string CalendarId, long Change)>();
             long changes = 0;
 
             app.Use(async (context, next) =>
@@ -104,10 +105,10 @@ namespace GoogleStandIn
                     var items = events.Values.Where(e => e.CalendarId == calendarId);
                     if (syncToken != null)
                     {
-                        // A token is the change count when it was handed out: every change after it.
-                        if (!issuedTokens.Contains(syncToken)) return Error(410, "Sync token is no longer valid, a full sync is required.");
-                        var since = long.Parse(syncToken.Split('-')[1]);
-                        items = items.Where(e => e.Change > since);
+                        // Every change after the token was handed out; another calendar's token is unknown here.
+                        if (!issuedTokens.TryGetValue(syncToken, out var issued) || issued.CalendarId != calendarId)
+                            return Error(410, "Sync token is no longer valid, a full sync is required.");
+                        items = items.Where(e => e.Change > issued.Change);
                     }
                     else
                     {
@@ -119,8 +120,8 @@ namespace GoogleStandIn
                         if (orderBy == "startTime") items = items.OrderBy(Start);
                     }
 
-                    var nextSyncToken = "sync-" + changes;
-                    issuedTokens.Add(nextSyncToken);
+                    var nextSyncToken = "sync-" + (issuedTokens.Count + 1);
+                    issuedTokens[nextSyncToken] = (calendarId, changes);
                     return Results.Json(new { kind = "calendar#events", items = items.Select(e => e.Body).ToList(), nextSyncToken });
                 }
             });

@@ -39,10 +39,10 @@ public class SyncTests : GoogleTest
         return Fresh(core).Alarms;
     }
 
-    private static string? SavedToken()
+    private static string? SavedToken(bool repeat = false)
     {
         SettingsManager.LoadSettings();
-        return SettingsManager.Current.GoogleSyncToken;
+        return repeat ? SettingsManager.Current.GoogleRepeatSyncToken : SettingsManager.Current.GoogleSyncToken;
     }
 
     private static void SaveSyncSettings(string? normalCalendar, string? repeatCalendar, bool enabled = true, string? token = null)
@@ -90,7 +90,7 @@ public class SyncTests : GoogleTest
     [InlineData(false)]
     public void DeletedRecurringEventRemovesTheRepeatAlarm(bool core) => AsyncContext.Run(async () =>
     {
-        SaveSyncSettings(null, RepeatCalendar);
+        SaveSyncSettings(AlarmCalendar, RepeatCalendar);
         var pusher = await PusherAsync();
         var alarm = new RepeatAlarm { RepeatType = "週末毎日", Message = "run", Time = new TimeSpan(6, 30, 0) };
         alarm.GoogleCalendarEventId = (await pusher.CreateRecurringEventAsync(RepeatCalendar, alarm))!.Id;
@@ -98,9 +98,12 @@ public class SyncTests : GoogleTest
         await SyncAsync(core);
         Assert.Single(Fresh(core).Repeats);
 
+        await pusher.CreateEventAsync(AlarmCalendar, new Alarm { Message = "dentist", DateTime = DateTime.Today.AddDays(2) });
         await pusher.DeleteEventAsync(RepeatCalendar, alarm.GoogleCalendarEventId!);
-        await SyncAsync(core);
+        Assert.Equal("dentist", Assert.Single(await SyncAsync(core)).Message);
         Assert.Empty(Fresh(core).Repeats);
+        Assert.NotNull(SavedToken());
+        Assert.NotNull(SavedToken(repeat: true));
     });
 
     [Theory]
@@ -121,11 +124,15 @@ public class SyncTests : GoogleTest
     [InlineData(false)]
     public void DeadTokenIsDroppedAndTheNextSyncIsFull(bool core) => AsyncContext.Run(async () =>
     {
-        SaveSyncSettings(AlarmCalendar, null, token: "dead-token");
+        SaveSyncSettings(AlarmCalendar, RepeatCalendar);
+        await SyncAsync(core);
+        Assert.NotNull(SavedToken(repeat: true));
+        SaveSyncSettings(AlarmCalendar, RepeatCalendar, token: "dead-token");
         await (await PusherAsync()).CreateEventAsync(AlarmCalendar, new Alarm { Message = "gym", DateTime = DateTime.Today.AddDays(1) });
 
         Assert.Empty(await SyncAsync(core));
         Assert.Null(SavedToken());
+        Assert.NotNull(SavedToken(repeat: true));
         Assert.Equal("gym", Assert.Single(await SyncAsync(core)).Message);
         Assert.NotNull(SavedToken());
     });
