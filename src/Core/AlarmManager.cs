@@ -16,12 +16,17 @@ namespace AlarmApp.Core
         /// </summary>
         public List<Alarm> Alarms { get; private set; } = new List<Alarm>();
         private static string FilePath => Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "alarms.json");
+        /// <summary>
+        /// 最後の読み込みに失敗した場合はtrue。読めなかったファイルを保存で上書きしないために使います。
+        /// </summary>
+        private bool _loadFailed;
 
         /// <summary>
         /// ファイルからアラームリストを読み込みます。
         /// </summary>
         public void LoadAlarms()
         {
+            _loadFailed = false;
             // A missing file leaves the current list untouched rather than clearing it.
             if (File.Exists(FilePath))
             {
@@ -40,9 +45,10 @@ namespace AlarmApp.Core
                 catch (Exception ex)
                 {
                     Console.WriteLine($"通常アラームファイルの読み込みに失敗しました: {ex.Message}");
-                    // Any read or parse failure leaves an empty list; the next save then
-                    // overwrites the file with that empty list.
+                    // Any read or parse failure leaves an empty list, and saves are skipped until
+                    // a load succeeds, so the unread file is not overwritten.
                     Alarms = new List<Alarm>();
+                    _loadFailed = true;
                 }
             }
         }
@@ -52,6 +58,7 @@ namespace AlarmApp.Core
         /// </summary>
         public void SaveAlarms()
         {
+            if (_loadFailed) return;
             try
             {
                 string json = JsonSerializer.Serialize(Alarms, JsonContext.Default.ListAlarm);

@@ -299,9 +299,15 @@ namespace AlarmApp.Core
                         nextPageToken = events.NextPageToken;
                     } while (nextPageToken != null);
 
-                    // The sync token comes from a second, unfiltered list call, since only the
-                    // last page of a listing returns a NextSyncToken.
-                    var finalResponse = await _service.Events.List(calendarId).ExecuteAsync();
+                    // The sync token comes from a second, unfiltered list call, paged through to
+                    // its last page, since only the last page of a listing returns a NextSyncToken.
+                    var finalRequest = _service.Events.List(calendarId);
+                    Events finalResponse;
+                    do
+                    {
+                        finalResponse = await finalRequest.ExecuteAsync();
+                        finalRequest.PageToken = finalResponse.NextPageToken;
+                    } while (finalResponse.NextPageToken != null);
                     return (allEvents, finalResponse.NextSyncToken);
                 }
                 else

@@ -99,8 +99,9 @@ namespace AlarmApp.Core
             foreach (var ev in events)
             {
                 var isThisRecurring = ev.Recurrence != null && ev.Recurrence.Count > 0;
-                // Events whose recurrence kind does not match this pass are skipped.
-                if (isRepeat != isThisRecurring) continue;
+                // Events whose recurrence kind does not match this pass are skipped; a cancelled
+                // event carries no recurrence, so each pass looks for it among its own alarms.
+                if (isRepeat != isThisRecurring && ev.Status != "cancelled") continue;
 
                 if (ev.Status == "cancelled")
                 {

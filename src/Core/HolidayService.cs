@@ -24,8 +24,9 @@ namespace AlarmApp.Core
                 using (var client = new HttpClient())
                 {
                     var json = await client.GetStringAsync(SettingsManager.Current.HolidayApiUrl ?? HolidayApiUrl);
-                    // The cache is overwritten before parsing, so a malformed response replaces a
-                    // good cache.
+                    // A malformed response throws here, before the cache is overwritten, and the
+                    // cache is read instead.
+                    JsonSerializer.Deserialize(json, JsonContext.Default.DictionaryStringString);
                     File.WriteAllText(HolidayCacheFile, json);
                     ParseHolidayJson(json);
                 }

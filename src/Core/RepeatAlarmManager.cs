@@ -17,8 +17,14 @@ public class RepeatAlarmManager
     private static string FilePath => Path.Combine(AppDomain.CurrentDomain.BaseDirectory,
         "repeat_alarms.json");
 
+    /// <summary>
+    /// True while the last load failed, so the unread file is not overwritten by a save.
+    /// </summary>
+    private bool _loadFailed;
+
     public void LoadRepeatAlarms()
     {
+        _loadFailed = false;
         if (!File.Exists(FilePath))
         {
             RepeatAlarms = new List<RepeatAlarm>();
@@ -48,11 +54,13 @@ public class RepeatAlarmManager
         {
             Console.WriteLine($"[ERROR] 繰り返しアラームファイルの読み込みに失敗しました: {ex.Message}");
             RepeatAlarms = new List<RepeatAlarm>();
+            _loadFailed = true;
         }
     }
 
     public void SaveRepeatAlarms()
     {
+        if (_loadFailed) return;
         try
         {
             string json = JsonSerializer.Serialize(RepeatAlarms, JsonContext.Default.ListRepeatAlarm);
@@ -151,7 +159,8 @@ public class RepeatAlarmManager
                 {
                     var parts = repeat.Detail.Split(',');
                     if (parts.Length == 2 &&
-                        int.TryParse(parts[0].Replace("第", "").Replace("最終", "5"), out int weekOrder))
+                        int.TryParse(parts[0].Replace("第", "").Replace("最終", "5"), out int weekOrder) &&
+                        weekOrder >= 1 && weekOrder <= 5)
                     {
                         var dow = ParseJapaneseDayOfWeek(parts[1]);
                         if (dow.HasValue)

@@ -26,10 +26,16 @@ namespace AlarmApp.Core
         private static readonly string LogFilePath =
             Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "snooze_log.txt");
 
+        /// <summary>
+        /// True while the last load failed, so the unread file is not overwritten by a save.
+        /// </summary>
+        private static bool loadFailed;
+
         public static List<Alarm> LoadSnoozedAlarms()
         {
             Log("--- LoadSnoozedAlarms called ---");
             Log($"[PATH] Target file is: {FilePath}");
+            loadFailed = false;
             if (!File.Exists(FilePath))
             {
                 Log("[RESULT] File does NOT exist. Returning empty list.");
@@ -68,15 +74,17 @@ namespace AlarmApp.Core
             }
             catch (Exception ex)
             {
-                // Any read or parse failure returns an empty list. The next save would then
-                // replace the file contents with only the new entries.
+                // Any read or parse failure returns an empty list, and saves are skipped until a
+                // load succeeds, so the file is not replaced with only the new entries.
                 Log("[!!!EXCEPTION!!!] " + ex.ToString());
+                loadFailed = true;
                 return new List<Alarm>();
             }
         }
 
         public static void SaveSnoozedAlarms(List<Alarm> alarms)
         {
+            if (loadFailed) return;
             try
             {
                 var options = new JsonSerializerOptions { WriteIndented = true };

@@ -14,10 +14,16 @@ namespace AlarmApp.Persistence
         private static readonly string StoragePath = Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, StoragePaths.AlarmFileName);
         private static readonly string LockPath = Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, StoragePaths.AlarmLockFileName);
 
+        /// <summary>
+        /// True while the last load failed, so the unread file is not overwritten by a save.
+        /// </summary>
+        private static bool loadFailed;
+
         public static List<Alarm> LoadAlarms()
         {
             DebugLog($"[AlarmStore] Starting GetMessages operation...");
             DebugLog($"[AlarmStore] Storage path: {StoragePath}");
+            loadFailed = false;
 
             if (!File.Exists(StoragePath))
             {
@@ -68,6 +74,7 @@ namespace AlarmApp.Persistence
                     if (maxRetries == 0)
                     {
                         DebugLog($"[AlarmStore] Failed to read alarms after retries (File locked)");
+                        loadFailed = true;
                         return new List<Alarm>();
                     }
                     System.Threading.Thread.Sleep(100);
@@ -76,6 +83,7 @@ namespace AlarmApp.Persistence
                 catch (Exception ex)
                 {
                     DebugLog($"[AlarmStore] Error reading alarms: {ex.ToString()}");
+                    loadFailed = true;
                     return new List<Alarm>();
                 }
             }
@@ -85,6 +93,7 @@ namespace AlarmApp.Persistence
 
         public static void SaveAlarms(List<Alarm> alarms)
         {
+            if (loadFailed) return;
             int maxRetries = 5;
             while (maxRetries > 0)
             {

@@ -25,11 +25,18 @@ namespace AlarmApp.Persistence
         private void SetAlarms(List<RepeatAlarm> value) => alarms = value;
 
         /// <summary>
+        /// True while the last load failed, so the unread file is not overwritten by a save.
+        /// </summary>
+        private bool loadFailed;
+
+        /// <summary>
         /// A missing file gives an empty list. A file still locked after five attempts, about 100
         /// ms apart, also gives an empty list, as does any other failure such as malformed JSON.
+        /// After a failure, saves are skipped until a load succeeds.
         /// </summary>
         public void LoadAlarms()
         {
+            loadFailed = false;
             if (!File.Exists(GetFilePath()))
             {
                 SetAlarms(new List<RepeatAlarm>());
@@ -71,6 +78,7 @@ namespace AlarmApp.Persistence
                     if (retries == 0)
                     {
                         SetAlarms(new List<RepeatAlarm>()); // 読み込めなければ空リストにする
+                        loadFailed = true;
                         break;
                     }
                     Thread.Sleep(100);
@@ -79,6 +87,7 @@ namespace AlarmApp.Persistence
                 {
                     Console.WriteLine(StringTable.GetString58() + ex.Message);
                     SetAlarms(new List<RepeatAlarm>());
+                    loadFailed = true;
                     break;
                 }
             }
@@ -86,6 +95,7 @@ namespace AlarmApp.Persistence
 
         public void SaveAlarms()
         {
+            if (loadFailed) return;
             int retries = 5;
             while (retries > 0)
             {
@@ -209,14 +219,13 @@ namespace AlarmApp.Persistence
                         // Some characters are replaced in the ordinal before parsing it as an
                         // integer. An ordinal of 5 means the last such weekday, via
                         // GetNthWeekdayOfMonth.
-                        if (detailParts.Length == 2 && int.TryParse(detailParts[0].Replace(StringTable.GetString79(), StringTable.GetString80()).Replace(StringTable.GetString81(), StringTable.GetString82()), out int nth))
+                        if (detailParts.Length == 2 && int.TryParse(detailParts[0].Replace(StringTable.GetString79(), StringTable.GetString80()).Replace(StringTable.GetString81(), StringTable.GetString82()), out int nth) && nth >= 1 && nth <= 5)
                         {
                             if (ParseDayOfWeek(detailParts[1]) is DayOfWeek dayOfWeek)
                             {
                                 DateTime monthCursor = new DateTime(baseTime.Year, baseTime.Month, 1);
-                                // This loop ends only because some later month always has the
-                                // weekday. If nth parses outside 1 to 5, every month returns null
-                                // and the loop never terminates.
+                                // This loop ends because, for nth from 1 to 5, some later month
+                                // always has the weekday.
                                 while (true)
                                 {
                                     var nthDay = GetNthWeekdayOfMonth(monthCursor.Year, monthCursor.Month, nth, dayOfWeek);

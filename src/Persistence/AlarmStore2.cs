@@ -13,8 +13,14 @@ namespace AlarmApp.Persistence
         public List<AlarmApp.Core.Alarm> GetAlarms() => alarms;
         private void SetAlarms(List<AlarmApp.Core.Alarm> value) => alarms = value;
 
+        /// <summary>
+        /// True while the last load failed, so the unread file is not overwritten by a save.
+        /// </summary>
+        private bool loadFailed;
+
         public void Load()
         {
+            loadFailed = false;
             // A missing file means no alarms yet, not an error.
             if (!File.Exists(GetFilePath()))
             {
@@ -49,7 +55,7 @@ namespace AlarmApp.Persistence
                     retries--;
                     // After the last locked attempt the list is emptied rather than left as
                     // before.
-                    if (retries == 0) { this.SetAlarms(new List<AlarmApp.Core.Alarm>()); break; }
+                    if (retries == 0) { this.SetAlarms(new List<AlarmApp.Core.Alarm>()); loadFailed = true; break; }
                     System.Threading.Thread.Sleep(100);
                     continue;
                 }
@@ -58,6 +64,7 @@ namespace AlarmApp.Persistence
                     // Malformed JSON is not retried; it is logged once and the list becomes empty.
                     Console.WriteLine(Resources.StringTable.GetString1() + ex.Message);
                     this.SetAlarms(new List<AlarmApp.Core.Alarm>());
+                    loadFailed = true;
                 }
                 break;
             }
@@ -65,6 +72,7 @@ namespace AlarmApp.Persistence
 
         public void Save()
         {
+            if (loadFailed) return;
             int retries = 5;
             while (retries > 0)
             {

@@ -112,8 +112,9 @@ namespace AlarmApp.Persistence
             {
                 bool isEventRepeat = evt.Recurrence != null && evt.Recurrence.Count > 0;
                 // Events with a recurrence rule belong only to the repeat pass and the rest only
-                // to the normal pass; the other kind is skipped here.
-                if (isEventRepeat != isRepeat) continue;
+                // to the normal pass; the other kind is skipped here. A cancelled event carries no
+                // recurrence, so each pass looks for it among its own alarms.
+                if (isEventRepeat != isRepeat && evt.Status != "cancelled") continue;
 
                 // Cancelled events remove the local alarm with the same event ID; no match means
                 // nothing to remove.

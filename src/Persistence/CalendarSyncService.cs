@@ -248,12 +248,16 @@ namespace AlarmApp.Persistence
                     }
                     while (pageToken != null);
 
-                    // A full listing is run without a time window, paging or SingleEvents solely
-                    // to obtain a sync token; only the first page is read, so the token is null
-                    // when that listing spans more than one page, and the caller then gets a full
-                    // fetch again next time.
-                    var syncResult = await _calendarService.Events.List(calendarId).ExecuteAsync();
-                    nextSyncToken = syncResult.NextSyncToken;
+                    // A full listing is run without a time window or SingleEvents solely to obtain
+                    // a sync token, which comes only on its last page.
+                    var syncRequest = _calendarService.Events.List(calendarId);
+                    do
+                    {
+                        var syncResult = await syncRequest.ExecuteAsync();
+                        syncRequest.PageToken = syncResult.NextPageToken;
+                        nextSyncToken = syncResult.NextSyncToken;
+                    }
+                    while (syncRequest.PageToken != null);
                 }
                 else
                 {

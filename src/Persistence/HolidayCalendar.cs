@@ -29,6 +29,8 @@ namespace AlarmApp.Persistence
             {
                 using var httpClient = new System.Net.Http.HttpClient();
                 string txt = await httpClient.GetStringAsync(SettingsStore.GetSettings().HolidayApiUrl ?? HolidayApiUrl);
+                // A malformed response throws here, so the cache is kept and read instead.
+                JsonSerializer.Deserialize(txt, AlarmJsonContext.Default.DictionaryStringString);
                 
                 // The cache file may be held open by another reader or writer, so an IOException
                 // is retried up to 5 times, 100 ms apart, before giving up.

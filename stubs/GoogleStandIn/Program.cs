@@ -13,6 +13,7 @@ namespace GoogleStandIn
         /// </summary>
         public const string AccessToken = "stand-in-access-token";
         public const string Email = "stand-in.user@example.com";
+        private const int PageSize = 250;
 
         private static readonly (string Id, string Summary, string TimeZone)[] Calendars =
         {
@@ -97,7 +98,7 @@ namespace GoogleStandIn
             });
 
             app.MapGet("/calendars/{calendarId}/events", (string calendarId, string? syncToken, bool? showDeleted, bool? singleEvents,
-                DateTimeOffset? timeMin, DateTimeOffset? timeMax, string? orderBy) =>
+                DateTimeOffset? timeMin, DateTimeOffset? timeMax, string? orderBy, string? pageToken) =>
             {
                 if (Calendars.All(c => c.Id != calendarId)) return Error(404, "Not Found");
                 lock (gate)
@@ -120,9 +121,19 @@ namespace GoogleStandIn
                         if (orderBy == "startTime") items = items.OrderBy(Start);
                     }
 
+                    // A deleted event comes back in an incremental listing with only its id and status.
+                    var bodies = items.Select(e => syncToken != null && Status(e) == "cancelled"
+                        ? new JsonObject { ["kind"] = "calendar#event", ["id"] = e.Body["id"]!.ToString(), ["status"] = "cancelled" }
+                        : e.Body).ToList();
+                    // Pages of 250 events, the listing's default; only the last page carries the sync token.
+                    var start = pageToken == null ? 0 : int.Parse(pageToken);
+                    var page = bodies.Skip(start).Take(PageSize).ToList();
+                    if (start + PageSize < bodies.Count)
+                        return Results.Json(new { kind = "calendar#events", items = page, nextPageToken = (start + PageSize).ToString() });
+
                     var nextSyncToken = "sync-" + (issuedTokens.Count + 1);
                     issuedTokens[nextSyncToken] = (calendarId, changes);
-                    return Results.Json(new { kind = "calendar#events", items = items.Select(e => e.Body).ToList(), nextSyncToken });
+                    return Results.Json(new { kind = "calendar#events", items = page, nextSyncToken });
                 }
             });
 

@@ -53,7 +53,7 @@ public class AlarmStoreTests : DataFilesTest
     }
 
     [Fact]
-    public void CorruptAlarmFilesReadAsEmpty()
+    public void CorruptAlarmFilesReadAsEmptyAndAreNotSavedOver()
     {
         var manager = new AlarmManager();
         manager.AddAlarm(new Alarm { Message = "core" });
@@ -76,6 +76,34 @@ public class AlarmStoreTests : DataFilesTest
         Assert.Empty(store.GetAlarms());
         Assert.Empty(repeatManager.RepeatAlarms);
         Assert.Empty(repeatStore.GetAlarms());
+
+        manager.AddAlarm(new Alarm { Message = "core" });
+        store.AddAlarm(new Alarm { Message = "persistence" });
+        repeatManager.AddRepeatAlarm(new RepeatAlarm { RepeatType = "＊日毎", Detail = "1" });
+        repeatStore.AddAlarm(new RepeatAlarm { RepeatType = "＊日毎", Detail = "1" });
+        Assert.All(WrittenFiles(), file => Assert.Equal("[{ not json", File.ReadAllText(file)));
+    }
+
+    [Fact]
+    public void AlarmFilesLockedThroughEveryRetryAreNotSavedOver()
+    {
+        var store = new AlarmStore2();
+        store.AddAlarm(new Alarm { Message = "persistence" });
+        var repeatStore = new AlarmStore();
+        repeatStore.AddAlarm(new RepeatAlarm { RepeatType = "＊日毎", Detail = "1" });
+        AlarmStorage.SaveAlarms(new List<Alarm> { new() { Message = "snoozed" } });
+        var saved = WrittenFiles().Where(f => f.EndsWith(".json")).ToDictionary(f => f, File.ReadAllText);
+
+        var locks = saved.Keys.Select(f => new FileStream(f, FileMode.Open, FileAccess.ReadWrite, FileShare.None)).ToList();
+        store.Load();
+        repeatStore.LoadAlarms();
+        Assert.Empty(AlarmStorage.LoadAlarms());
+        locks.ForEach(l => l.Dispose());
+
+        store.AddAlarm(new Alarm { Message = "new" });
+        repeatStore.AddAlarm(new RepeatAlarm { RepeatType = "＊日毎", Detail = "2" });
+        AlarmStorage.SaveAlarms(new List<Alarm> { new() { Message = "new" } });
+        Assert.Equal(saved, saved.Keys.ToDictionary(f => f, File.ReadAllText));
     }
 
     [Fact]

@@ -41,6 +41,7 @@ public class RepeatRuleTests : DataFilesTest
     [InlineData("週末毎日", "", "2025-04-14 10:00", null, null, "2025-04-16", "2025-04-16 07:00")]
     [InlineData("毎月最終の平日", "", "2025-04-09 10:00", null, null, "2025-04-30", "2025-04-29 07:00")]
     [InlineData("毎月特定の日", "32", "2025-04-09 10:00", null, null, null, null)]
+    [InlineData("毎月第＊曜日", "第6,火曜日", "2025-04-09 10:00", null, null, null, null)]
     [InlineData("毎日", "", "2025-04-09 10:00", null, null, null, null)]
     public void NextOccurrenceFollowsTheRule(string type, string detail, string now, string? created, string? lastTriggered, string? holiday, string? expected)
     {

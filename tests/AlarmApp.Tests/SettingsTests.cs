@@ -84,14 +84,19 @@ public class SettingsTests : DataFilesTest
     }
 
     [Theory]
-    [InlineData("")]
-    [InlineData("[{ not json")]
-    public void BlankOrCorruptSnoozeListReadsAsEmpty(string content)
+    [InlineData("", 2)]
+    [InlineData("[{ not json", 0)]
+    public void BlankOrCorruptSnoozeListReadsAsEmpty(string content, int snoozedAfter)
     {
         File.WriteAllText(PathOf("snoozed_alarms.json"), content);
 
         Assert.Empty(SnoozeManager.LoadSnoozedAlarms());
         Assert.Empty(AlarmStorage.LoadAlarms());
+
+        SnoozeManager.AddSnooze("core");
+        AlarmStorage.SnoozeAlarm("persistence");
+        Assert.Equal(snoozedAfter, SnoozeManager.LoadSnoozedAlarms().Count);
+        if (snoozedAfter == 0) Assert.Equal(content, File.ReadAllText(PathOf("snoozed_alarms.json")));
     }
 
     [Fact]

@@ -109,6 +109,21 @@ public class SyncTests : GoogleTest
     [Theory]
     [InlineData(true)]
     [InlineData(false)]
+    public void FullSyncOfACalendarLongerThanAPageKeepsItsToken(bool core) => AsyncContext.Run(async () =>
+    {
+        SaveSyncSettings(AlarmCalendar, null);
+        var pusher = await PusherAsync();
+        // A listing page holds 250 events; these lie past the full sync's one-year window.
+        for (var i = 0; i < 250; i++) await pusher.CreateEventAsync(AlarmCalendar, new Alarm { Message = "later", DateTime = DateTime.Today.AddYears(2) });
+        await pusher.CreateEventAsync(AlarmCalendar, new Alarm { Message = "dentist", DateTime = DateTime.Today.AddDays(1) });
+
+        Assert.Equal("dentist", Assert.Single(await SyncAsync(core)).Message);
+        Assert.NotNull(SavedToken());
+    });
+
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
     public void DisabledSyncChangesNoFile(bool core) => AsyncContext.Run(async () =>
     {
         SaveSyncSettings(AlarmCalendar, RepeatCalendar, enabled: false);
